@@ -144,7 +144,6 @@ namespace Microsoft.SharePoint
 
         public object this[string fieldName]
         {
-            get { return _Fields[fieldName]; }
             set { _Fields[fieldName] = value; }
         }
 
