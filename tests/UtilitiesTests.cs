@@ -95,13 +95,15 @@ namespace Tests
         public void InsertingBeforeOrAfterATextAndRemovingASourceFilesText()
         {
             string file = Write("page.js", "one two");
+            string other = Write("other.js", "zero");
             string source = Write("source.txt", "[x]");
             FileHelper helper = new FileHelper();
 
-            helper.InsertTextToFile(new[] { file }, source, "two", true);
+            helper.InsertTextToFile(new[] { file, other }, source, "two", true);
             Assert.Equal("one [x]two", File.ReadAllText(file));
-            helper.InsertTextToFile(new[] { file }, source, "one", false);
+            helper.InsertTextToFile(new[] { file, other }, source, "one", false);
             Assert.Equal("one[x] [x]two", File.ReadAllText(file));
+            Assert.Equal("zero", File.ReadAllText(other));
             helper.RemoveTextFromFiles(new[] { file }, source);
             Assert.Equal("one [x]two", File.ReadAllText(file));
         }
@@ -123,6 +125,8 @@ namespace Tests
             string root = backup.CreateBackupFolder(_Folder, "Test");
             backup.BackupFiles(source, "OWS.JS");
             Assert.Equal("deep", File.ReadAllText(Path.Combine(root, "1033/deep/OWS.JS")));
+            backup.BackupFiles(source + "/", "top.js");
+            Assert.Equal("top", File.ReadAllText(Path.Combine(root, "top.js")));
         }
 
         [Fact]
@@ -134,7 +138,7 @@ namespace Tests
             {
                 new[] { "insertbefore", "[destinationtext start]</head>[destinationtext end]", "<script/>" },
                 new[] { "insertafter", "[destinationtext start]<head>[destinationtext end]", "<meta/>" },
-                new[] { "replacebeetwin", "[beginafter start]<title>[beginafter end][endbefore start]</title>[endbefore end]", "new" },
+                new[] { "replacebeetwin", "[beginafter start]<title>[beginafter end][endbefore start]<[endbefore end]", "new" },
                 new[] { "replacetext", "[destinationtext start]head>[destinationtext end]", "HEAD>" },
             };
             foreach (string[] edit in edits)
@@ -154,6 +158,23 @@ namespace Tests
             new InstallerFileEditor().UndoEditFiles(instructions);
             foreach (string[] edit in edits)
                 Assert.Equal(original, File.ReadAllText(Path.Combine(_Folder, "pages/" + edit[0] + ".htm")));
+        }
+
+        [Fact]
+        public void UndoEditFilesTakesBackChainedEditsInReverseAndSkipsAMissingText()
+        {
+            string target = Write("pages/chain.htm", "<head></head>");
+            string instructions = Path.Combine(_Folder, "chain");
+            string[][] edits = { new[] { "1", "insertafter", "<head>", "<m>" }, new[] { "2", "insertafter", "<m>", "<n>" }, new[] { "3", "insertbefore", "<body>", "<x/>" } };
+            foreach (string[] edit in edits)
+                Write("chain/" + edit[0] + ".txt", "[destinationpath start][CommonFiles]" + target.Replace('/', '\\') + "[destinationpath end]\n[type start]" + edit[1]
+                    + "[type end]\n[destinationtext start]" + edit[2] + "[destinationtext end]\n[sourcetext start]" + edit[3] + "[sourcetext end]\n");
+
+            InstallerFileEditor editor = new InstallerFileEditor();
+            editor.EditFiles(instructions);
+            Assert.StartsWith("<head><m>", File.ReadAllText(target));
+            editor.UndoEditFiles(instructions);
+            Assert.Equal("<head></head>", File.ReadAllText(target));
         }
 
         [Fact]

@@ -125,13 +125,15 @@ namespace LorleVo.Utilities.IO
 		}
 		/// <summary>
 		/// The text goes in front of the first match of findText, or right after it when
-		/// isInsertBefore is false.
+		/// isInsertBefore is false; a file without findText is left as it is.
 		/// </summary>
 		public void InsertTextToFile(string fileName, string findText, string text, bool isInsertBefore)
 		{
 			string originalText =ReadFileToString(fileName);
 
 			int startIndex = originalText.IndexOf(findText);
+			if (startIndex < 0)
+				return;
 			if (!isInsertBefore)
 				startIndex += findText.Length;
 			originalText = originalText.Insert(startIndex, text);

@@ -68,9 +68,10 @@ namespace LorleVo.Utilities.Install
 			{
 				currentParentFolderPath = iOFile.GetParentFolderPath(file);
 				currentFileName = iOFile.GetFileName(file);
-				// Keeps only the part of the file's folder below folderPath, so every file must
-				// lie under folderPath to reproduce the tree inside the backup root.
-				currentParentFolderPath = currentParentFolderPath.Substring(folderPath.Length);
+				// Keeps only the part of the file's folder below folderPath (a trailing separator
+				// aside), so every file must lie under folderPath to reproduce the tree inside the
+				// backup root.
+				currentParentFolderPath = currentParentFolderPath.Substring(folderPath.TrimEnd('\\', '/').Length);
 				CreateBackupSubFolder(currentParentFolderPath);
 				// Copying fails if a file of the same name already exists in the backup
 				// sub-folder.

@@ -36,12 +36,13 @@ namespace LorleVo.Utilities.Install
 		}
 
 		/// <summary>
-		/// Reverses the actions described by the same instruction files; they should be processed
-		/// against the files as EditFiles left them.
+		/// Reverses the actions described by the same instruction files, last edit first; they
+		/// should be processed against the files as EditFiles left them.
 		/// </summary>
 		public void UndoEditFiles(string sourcesFolder)
 		{
 			string[] filePathes = LookForFiles(sourcesFolder, "*.txt", false);
+			Array.Reverse(filePathes);
 			foreach(string filePath in filePathes)
 				UndoEditProcesFile(filePath);
 		}
@@ -117,7 +118,7 @@ namespace LorleVo.Utilities.Install
 				//Copy current file for backup
 				//the backup isn't for the undo process, but
 				//for getting the current version of the edited file
-				CopyFile(destinationPath, destinationPath+DateTime.Now.ToString("yyyy-MM-dd hh-mm")+".bcp");
+				CopyFile(destinationPath, destinationPath+DateTime.Now.ToString("yyyy-MM-dd HH-mm-ss")+".bcp");
 				_BackupArray.Add(destinationPath);
 			}
 
@@ -259,6 +260,8 @@ namespace LorleVo.Utilities.Install
 			string originalText =ReadFileToString(fileName);
 
 			int startIndex = originalText.IndexOf(findText);
+			if (startIndex < 0)
+				return;
 			startIndex += findText.Length;
 			originalText = originalText.Insert(startIndex, text);
 			WriteStringToFile(originalText, fileName);
@@ -269,6 +272,8 @@ namespace LorleVo.Utilities.Install
 			string originalText =ReadFileToString(fileName);
 
 			int startIndex = originalText.IndexOf(findText);
+			if (startIndex < 0)
+				return;
 			startIndex += findText.Length;
 			// Removes as many characters as the inserted text had, starting directly after
 			// findText, which reverses InsertTextToFileAfter.
@@ -282,6 +287,8 @@ namespace LorleVo.Utilities.Install
 			string originalText =ReadFileToString(fileName);
 
 			int startIndex = originalText.IndexOf(findText);
+			if (startIndex < 0)
+				return;
 			originalText = originalText.Insert(startIndex, text);
 			WriteStringToFile(originalText, fileName);
 		}
@@ -291,6 +298,8 @@ namespace LorleVo.Utilities.Install
 			string originalText =ReadFileToString(fileName);
 
 			int startIndex = originalText.IndexOf(findText);
+			if (startIndex < 0)
+				return;
 			// The inserted text sits directly in front of findText, so removal starts that many
 			// characters earlier.
 			originalText = originalText.Remove(startIndex-text.Length, text.Length);
@@ -305,7 +314,7 @@ namespace LorleVo.Utilities.Install
 			int startIndex = originalText.IndexOf(after);
 			startIndex += after.Length;
 
-			int lenght = originalText.IndexOf(before)-startIndex;
+			int lenght = originalText.IndexOf(before, startIndex)-startIndex;
 			// The text between the markers is kept so it can be written out after the file is
 			// rewritten.
 			backupDirectText = originalText.Substring(startIndex, lenght);
@@ -323,7 +332,7 @@ namespace LorleVo.Utilities.Install
 			int currenttextStartIndex = originalText.IndexOf(after);
 
 			currenttextStartIndex += after.Length;
-			int lenght = originalText.IndexOf(before)-currenttextStartIndex;
+			int lenght = originalText.IndexOf(before, currenttextStartIndex)-currenttextStartIndex;
 			originalText = originalText.Remove(currenttextStartIndex, lenght);
 			// The section saved during the edit replaces whatever now lies between the markers,
 			// and the saved file is then deleted.
