@@ -28,7 +28,7 @@ namespace LorleVo.Utilities.Resources
     /// <param name="callingAssembly">Calling assembly.</param>
     public ResourceReader(string resourcesTypeName, Assembly callingAssembly)
     {
-      _CultureInfo = Thread.CurrentThread.CurrentCulture;
+      _CultureInfo = Thread.CurrentThread.CurrentUICulture;
       _ResourceManager = new ResourceManager(resourcesTypeName, callingAssembly);
     }
 
