@@ -8,7 +8,7 @@ namespace CalleRa
 {
     public class LorlevoScan
     {
-        #region Contructors
+        #region Constructors
         public LorlevoScan() { }
         #endregion
 
@@ -39,11 +39,11 @@ namespace CalleRa
         {
             FileStream fs = File.OpenRead(ResolveScanFile(file));
             long size = fs.Length;
-            byte[] _value = new byte[size];
-            fs.Read(_value, 0, (int)size);
+            byte[] bytes = new byte[size];
+            fs.Read(bytes, 0, (int)size);
             fs.Close();
 
-            return Convert.ToBase64String(_value);
+            return Convert.ToBase64String(bytes);
         }
 
         public string GetFileXml(string fileName)

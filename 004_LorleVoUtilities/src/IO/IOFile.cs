@@ -73,10 +73,8 @@ namespace LorleVo.Utilities.IO
 			if(File.Exists(file))
 			{ 
 				FileAttributes fileAttributes = File.GetAttributes(file);
-				int isChangeToReadonly = (int)fileAttributes;
-				// Clearing bit 1 (ReadOnly) keeps every other attribute as it was.
-				isChangeToReadonly &= ~1;
-				File.SetAttributes(file, (FileAttributes)isChangeToReadonly);
+				// Clearing ReadOnly keeps every other attribute as it was.
+				File.SetAttributes(file, fileAttributes & ~FileAttributes.ReadOnly);
 			}
 
 		}

@@ -72,22 +72,15 @@ namespace LorleVo.Utilities.IO
         String[] arrayFiles = Directory.GetFiles(parameterFolder);
         foreach (String file in arrayFiles)
         {
-          FileAttributes atributos = System.IO.File.GetAttributes(file);
-          int result = (int)atributos;
-          result = result & ~1;
-          System.IO.File.SetAttributes(file, (FileAttributes)result);
+          FileAttributes attributes = System.IO.File.GetAttributes(file);
+          System.IO.File.SetAttributes(file, attributes & ~FileAttributes.ReadOnly);
         }
         DirectoryInfo folderInfo = new DirectoryInfo(parameterFolder);
-        int res = (int)folderInfo.Attributes;
-        res = res & ~1;
-        folderInfo.Attributes = (FileAttributes)res;
+        folderInfo.Attributes &= ~FileAttributes.ReadOnly;
 
         String[] arrayFolders = Directory.GetDirectories(parameterFolder);
         foreach (String folderPath in arrayFolders)
         {
-          DirectoryInfo folder = new DirectoryInfo(folderPath);
-          String destination = parameterFolder + "\\";
-          destination += folder.Name;
           CancelReadOnly(folderPath);
         }
       }
@@ -115,23 +108,23 @@ namespace LorleVo.Utilities.IO
     /// <summary>
     /// Obtain the files names that match a wilcard expression.
     /// </summary>
-    /// <param name="forlderPath">Path and name of folder to be search.</param>
+    /// <param name="folderPath">Path and name of folder to be search.</param>
     /// <param name="searchPattern">Find expression to use.</param>
     /// <param name="isHierarchical">If folders must be searched in a recursive mode.</param>
-    public String[] LookForFiles(String forlderPath, String searchPattern, Boolean isHierarchical)
+    public String[] LookForFiles(String folderPath, String searchPattern, Boolean isHierarchical)
     {
       StringCollection filesNames = new StringCollection();
-      if (!Directory.Exists(forlderPath))
+      if (!Directory.Exists(folderPath))
         throw new Exception("Source directory can not be located");
 
       // verify all files in current folder
-      String[] currentFilesNames = Directory.GetFiles(forlderPath, searchPattern);
+      String[] currentFilesNames = Directory.GetFiles(folderPath, searchPattern);
       if (isHierarchical)
       {
         filesNames.AddRange(currentFilesNames);
-        String[] foldersNames = Directory.GetDirectories(forlderPath);
-        foreach (String folderPath in foldersNames)
-          filesNames.AddRange(this.LookForFiles(folderPath, searchPattern, isHierarchical));
+        String[] foldersNames = Directory.GetDirectories(folderPath);
+        foreach (String subFolderPath in foldersNames)
+          filesNames.AddRange(this.LookForFiles(subFolderPath, searchPattern, isHierarchical));
 
         currentFilesNames = new String[filesNames.Count];
         filesNames.CopyTo(currentFilesNames, 0);

@@ -30,9 +30,9 @@ namespace LorleVo.Utilities.Install
 		/// </summary>
 		public void EditFiles(string sourcesFolder)
 		{
-			string[] filePathes = LookForFiles(sourcesFolder, "*.txt", false);
-			foreach(string filePath in filePathes)
-				EditProcesFile( filePath);
+			string[] filePaths = LookForFiles(sourcesFolder, "*.txt", false);
+			foreach(string filePath in filePaths)
+				EditProcessFile( filePath);
 		}
 
 		/// <summary>
@@ -41,17 +41,17 @@ namespace LorleVo.Utilities.Install
 		/// </summary>
 		public void UndoEditFiles(string sourcesFolder)
 		{
-			string[] filePathes = LookForFiles(sourcesFolder, "*.txt", false);
-			Array.Reverse(filePathes);
-			foreach(string filePath in filePathes)
-				UndoEditProcesFile(filePath);
+			string[] filePaths = LookForFiles(sourcesFolder, "*.txt", false);
+			Array.Reverse(filePaths);
+			foreach(string filePath in filePaths)
+				UndoEditProcessFile(filePath);
 		}
 		#endregion Public Methodes
 
 
 		#region Private Methodes
 
-		private void UndoEditProcesFile(string filePath)
+		private void UndoEditProcessFile(string filePath)
 		{
 			string contentText;
 			string destinationPath;
@@ -96,7 +96,7 @@ namespace LorleVo.Utilities.Install
 			}
 		}
 
-		private void EditProcesFile(string filePath)
+		private void EditProcessFile(string filePath)
 		{
 
 			string contentText;
@@ -180,25 +180,25 @@ namespace LorleVo.Utilities.Install
 			// For "[type start]insertafter[type end]" the start index moves past the 12 characters
 			// of "[type start]".
 			int contentStartIndex = text.IndexOf(startTag) + startTag.Length;
-			int contentEndIndex = text.IndexOf(endTag) - 0;
+			int contentEndIndex = text.IndexOf(endTag);
 
 			return text.Substring(contentStartIndex, contentEndIndex-contentStartIndex).Trim('\n','\r');
 		}
 
-		private string[] LookForFiles(string forlderPath, string searchPattern, bool isHierarchical)
+		private string[] LookForFiles(string folderPath, string searchPattern, bool isHierarchical)
 		{
 			StringCollection foundFiles = new StringCollection();
 
-			if (!Directory.Exists(forlderPath))
+			if (!Directory.Exists(folderPath))
 				throw new Exception("Source directory can not be located");
 
 			// With isHierarchical false only the given folder is searched, not its sub-folders.
-			string[] files = Directory.GetFiles( forlderPath, searchPattern);
+			string[] files = Directory.GetFiles( folderPath, searchPattern);
 
 			if(isHierarchical)
 			{
 				foundFiles.AddRange( files);
-				foreach (string subFolder in Directory.GetDirectories( forlderPath))
+				foreach (string subFolder in Directory.GetDirectories( folderPath))
 					foundFiles.AddRange(LookForFiles(subFolder, searchPattern, isHierarchical));
 				files = new string[foundFiles.Count];
 				foundFiles.CopyTo( files, 0);
@@ -314,11 +314,11 @@ namespace LorleVo.Utilities.Install
 			int startIndex = originalText.IndexOf(after);
 			startIndex += after.Length;
 
-			int lenght = originalText.IndexOf(before, startIndex)-startIndex;
+			int length = originalText.IndexOf(before, startIndex)-startIndex;
 			// The text between the markers is kept so it can be written out after the file is
 			// rewritten.
-			backupDirectText = originalText.Substring(startIndex, lenght);
-			originalText = originalText.Remove(startIndex, lenght);
+			backupDirectText = originalText.Substring(startIndex, length);
+			originalText = originalText.Remove(startIndex, length);
 			originalText = originalText.Insert(startIndex, text);
 			WriteStringToFile(originalText, fileName);
 			WriteStringToFile( backupDirectText, backTextFileName);
@@ -332,8 +332,8 @@ namespace LorleVo.Utilities.Install
 			int currenttextStartIndex = originalText.IndexOf(after);
 
 			currenttextStartIndex += after.Length;
-			int lenght = originalText.IndexOf(before, currenttextStartIndex)-currenttextStartIndex;
-			originalText = originalText.Remove(currenttextStartIndex, lenght);
+			int length = originalText.IndexOf(before, currenttextStartIndex)-currenttextStartIndex;
+			originalText = originalText.Remove(currenttextStartIndex, length);
 			// The section saved during the edit replaces whatever now lies between the markers,
 			// and the saved file is then deleted.
 			originalText = originalText.Insert(currenttextStartIndex, backupDirectText);
